@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class ScrollingUVs : MonoBehaviour {
+
+    public int materialIndex = 0;
+    public Vector2 uvAnimationRate = new Vector2( 1.0f, 0.0f );
+    public string textureName = "_MainTex";
+
+    Vector2 uvOffset = Vector2.zero;
+
+    /// <summary>
+    /// The offset keeps accumulating even while the renderer is disabled, so the scroll resumes
+    /// where elapsed time puts it.
+    /// </summary>
+    void LateUpdate()
+    {
+        uvOffset += ( uvAnimationRate * Time.deltaTime );
+        if( GetComponent<Renderer>().enabled )
+        {
+            GetComponent<Renderer>().materials[ materialIndex ].SetTextureOffset( textureName, uvOffset );
+        }
+    }
+}
