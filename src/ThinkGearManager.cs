@@ -407,8 +407,8 @@ public class ThinkGearManager : MonoBehaviour
 		instance = null;
 	}
 	/// <summary>
-	/// Handlers for the 3.0 headset. They only store the latest value; SetBrainData or
-	/// SingleModeSelectSignle copies it into the fields the getters return.
+	/// Handlers for the 3.0 headset. They only store the latest value; SetBrainData copies it
+	/// into the fields the getters return.
 	/// </summary>
 	private void OnUpdatePoorSignal (int value)
 	{
@@ -897,6 +897,14 @@ public class ThinkGearManager : MonoBehaviour
 		}
 	}
 	/// <summary>
+	/// The demo's headset connects one second after Start.
+	/// </summary>
+	void InitDemo()
+	{
+		AccessoryConnect(true);
+	}
+
+	/// <summary>
 	/// On connect, signal quality starts at 200 (no contact) until readings arrive. On disconnect,
 	/// the battery icon is hidden at once.
 	/// </summary>
@@ -921,30 +929,19 @@ public class ThinkGearManager : MonoBehaviour
 	{
 		
 		{
-			// Once a second this picks deviceName from the battery sentinel (-1 means "3.0"), then
-			// copies the 3.0 readings into the shared fields after the wait.
+			// Once a second this picks device from the battery sentinel (-1 means "3.0");
+			// SetBrainData copies that generation's readings into the shared fields.
 			while (true)
 			{
 				 
 				if (BatteryCapacity4_0!=-1)
 				{
-					deviceName="4.0";
+					device="4.0";
 				}else{
-					deviceName="3.0";
+					device="3.0";
 					
 				}
 				yield return new WaitForSeconds(1);
-
-				PoorSignal=PoorSignal3_0;
-				Attention=Attention3_0;
-				Meditation=Meditation3_0;
-				Raw=Raw3_0;
-				LowAlpha=LowAlpha3_0;
-				HighAlpha=HighAlpha3_0;
-				LowBeta=LowBeta3_0;
-				HighBeta=HighBeta3_0;
-				LowGamma=LowGamma3_0;
-				HighGamma=HighGamma3_0;
 
 			}
 	
