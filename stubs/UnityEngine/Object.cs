@@ -142,6 +142,21 @@ namespace UnityEngine
             return null;
         }
 
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in components)
+                if (c.GetType().Name == type) return c;
+            return null;
+        }
+
+        public T[] GetComponents<T>() where T : Component
+        {
+            var found = new List<T>();
+            foreach (Component c in components)
+                if (c is T t) found.Add(t);
+            return found.ToArray();
+        }
+
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
         /// <summary>Every component's method of that name, with no parameter or one that takes the value.</summary>
@@ -278,6 +293,8 @@ namespace UnityEngine
         }
 
         public Vector3 forward { get { return Vector3.forward; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int index) { return children[index]; }
 
         public Transform Find(string childName)
         {
