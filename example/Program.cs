@@ -71,7 +71,7 @@ public static class Program
                 Set(Named(words[1]), words[2]);
                 return;
             case "show":
-                Show(Named(words[1]), "");
+                Show(Named(line.Substring(5).Trim()), "");
                 return;
         }
         GameObject target = GameObject.Find(words[0]);
@@ -137,6 +137,9 @@ public static class Program
             if (c is UISprite sprite) text += " sprite=" + sprite.spriteName + " fill=" + sprite.fillAmount;
             if (c is UITexture texture) text += " texture=" + (texture.mainTexture == null ? "none" : texture.mainTexture.name + " " + texture.mainTexture.width + "x" + texture.mainTexture.height);
             if (c is UIWidget widget) text += " alpha=" + widget.alpha + (widget.color.r == 1 && widget.color.g == 1 && widget.color.b == 1 ? "" : " color=" + widget.color);
+            if (c is UIToggle toggle) text += toggle.isChecked ? " checked" : " unchecked";
+            if (c is UIScrollBar bar) text += " value=" + bar.value;
+            if (c is Animator animator) text += " speed=" + animator.speed;
             if (c is Animation animation) text += " clip=" + animation.playing;
             if (c is AudioSource audio) text += " audio=" + (audio.clip == null ? "none" : audio.clip.name) + (audio.isPlaying ? " playing" : "");
             if (c is Renderer renderer && renderer.sharedMaterial != null)
