@@ -197,7 +197,7 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         internal bool awoken, started;
 
-        internal virtual void Attach(GameObject go)
+        internal void Attach(GameObject go)
         {
             gameObject = go;
             awoken = started = false;
