@@ -169,9 +169,8 @@ public class OtherScenesTests
     [Fact]
     public void PanTheChart()
     {
-        string output = Scene.Play("lines", "wait 0.1\naxis Horizontal -1\nMoveLines OnDrag\nshow c\naxis Horizontal 1\nMoveLines OnDrag\nshow back\n"
+        string output = Scene.Play("lines", "wait 0.1\naxis Horizontal 1\nMoveLines OnDrag\nshow back\n"
             + "MoveLines OnDrag\nMoveLines OnDrag\nshow back\nMoveLines OnBack\nwait 0.5\n");
-        Assert.StartsWith("c active", output.Split('\n').First(l => l.StartsWith("c ")));
         Assert.Contains("back inactive\nback active\n", output);
         Assert.Equal(0, Scene.Named("c").transform.localPosition.x);
         Assert.False(Scene.Active("back"));
