@@ -142,7 +142,7 @@ public class EEGCurveManager : MonoBehaviour
 				}
 				
 				// Signal quality 0 counts as good contact: after a two-second wait the bars and
-				// brain (jm4) show.
+				// brain (jm4) show; once they show, the loop goes on every frame.
 				if(ThinkGearManager.instance.GetWave_quality() == 0)
 				{
 					successSprite.SetActive(false);
@@ -150,7 +150,10 @@ public class EEGCurveManager : MonoBehaviour
 					jm3.SetActive(true);
 					// While waiting, ShowJM does nothing else, including the tint or disconnect
 					// checks.
-					yield return new WaitForSeconds(2f);
+					if(!jm4.activeSelf)
+					{
+						yield return new WaitForSeconds(2f);
+					}
 					AllSprite.SetActive(true);
 					jm4.SetActive(true);
 				}
@@ -170,8 +173,8 @@ public class EEGCurveManager : MonoBehaviour
 			}
 			else
 			{
-				// On disconnect both status sprites show, the curve hides and isShow resets so
-				// reconnecting restarts the curve.
+				// On disconnect both status sprites show, the curve hides and stops, and isShow
+				// resets so reconnecting restarts the curve.
 				successSprite.SetActive(true);
 				failSprite.SetActive(true);
 				if(jm2.activeSelf)
@@ -189,6 +192,8 @@ public class EEGCurveManager : MonoBehaviour
 					AllSprite.SetActive(false);
 					jm4.SetActive(false);
 				}
+				StopCoroutine("UpdateRawVector");
+				StopCoroutine("UpdataHeadsetData");
 				isShow = false;
 			}
 			yield return null;

@@ -235,6 +235,11 @@ public class Lines : MonoBehaviour
 			linesPosition[2] = oldlinesPosition[1]; //设置放松度的上一个坐标为第三个
 			linesPosition[3] = new Vector3(biaozhunxian.position.x + 0.1f,medLineScale[0].transform.position.y + medSeed * medValue);  //设置放松度的这一个坐标为第四个
 			
+			//专注力的线
+			Vector3[] AttzeroLine = new Vector3[]{ linesPosition[0],linesPosition[1] }; //第一个和第二个组成的一个数组(定义的是两端)
+			VectorLine AttzLine = new VectorLine("zAttLine",AttzeroLine,null, lineWidth, LineType.Continuous); //生成一条线
+			Vector.SetColor(AttzLine,new Color(0.8627451f,0.1960784f,0.1960784f)); //线的颜色
+			Vector.DrawLine3D(AttzLine); //画线
 			//放松度的线
 			Vector3[] MedzeroLine = new Vector3[]{ linesPosition[2],linesPosition[3] }; //第三个和第四个组成的一个数组(定义的是两端)
 			VectorLine MedzLine = new VectorLine("zMttLine",MedzeroLine,null, lineWidth, LineType.Continuous); //生成一条线
@@ -253,13 +258,15 @@ public class Lines : MonoBehaviour
 				attLabel.text = "ATT" + ":" + attValue; //英文跟缩写
 				MedLabel.text = "MED" + ":" + medValue;
 			}
-			// Parenting under medLines makes the segment scroll left with the time marks.
+			// Parenting under the line roots makes the segments scroll left with the time marks.
+			AttzLine.vectorObject.transform.parent = attLines;
 			MedzLine.vectorObject.transform.parent = medLines;
 			
+			lines.Add(AttzLine.vectorObject.gameObject);
 			lines.Add(MedzLine.vectorObject.gameObject);
 			
-			// Keeps at most 300 segments (five minutes at one per second).
-			if(lines.Count > 300)
+			// Keeps at most 300 segments of each line (five minutes at one per second).
+			while(lines.Count > 600)
 			{
 				Destroy(lines[0]);
 				lines.RemoveAt(0);

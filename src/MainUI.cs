@@ -704,25 +704,23 @@ public class MainUI : MonoBehaviour {
         int sub_med = 0;
         if (SD_med < 10)
         {
-            // The random value from the attention bands is reused here, so random_med does not
-            // affect the total.
-            sub_med = 40 + random; ;
+            sub_med = 40 + random_med; ;
         }
         else if (SD_med >= 10 && SD_med < 15)
         {
-            sub_med = 30 + random;
+            sub_med = 30 + random_med;
         }
         else if (SD_med >= 15 && SD_med < 20)
         {
-            sub_med = 20 + random;
+            sub_med = 20 + random_med;
         }
         else if (SD_med >= 20 && SD_med <= 26)
         {
-            sub_med = 10 + random;
+            sub_med = 10 + random_med;
         }
         else
         {
-            sub_med = random;
+            sub_med = random_med;
         }
 
         //结果最终分数
@@ -731,11 +729,11 @@ public class MainUI : MonoBehaviour {
 
 
 
-        // In the top band, meditation's mean is passed in. The other bands pass attention's mean,
-        // and that value only decides whether the score shows as 0.
+        // Every band passes attention's mean, and that value only decides whether the score shows
+        // as 0.
         if (score_final > 80 && score_final <= 100)
         {
-            showresult(kiddinglabel5[Random.Range(0, kiddinglabel5.Length)], score_final, "90-100fen", "60-100dfbj", MN_med);
+            showresult(kiddinglabel5[Random.Range(0, kiddinglabel5.Length)], score_final, "90-100fen", "60-100dfbj", MN);
         }
         else if (score_final >= 60 && score_final <= 80)
         {
@@ -763,7 +761,7 @@ public class MainUI : MonoBehaviour {
         // ends up with the second pick.
         if (score_final > 80 && score_final <= 100)
         {
-            showresult(kiddinglabel5[Random.Range(0, kiddinglabel5.Length)], score_final, "90-100fen", "60-100dfbj", MN_med);
+            showresult(kiddinglabel5[Random.Range(0, kiddinglabel5.Length)], score_final, "90-100fen", "60-100dfbj", MN);
         }
         else if (score_final >= 60 && score_final <= 80)
         {
@@ -834,7 +832,7 @@ public class MainUI : MonoBehaviour {
         if (pingjunzhi == 0)
         {
             finalScore.text = "0";
-            randomScoreTip.SetActive(true);
+            isShowRandomtip = true;
         }
         else
         {

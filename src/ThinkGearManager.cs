@@ -321,8 +321,8 @@ public class ThinkGearManager : MonoBehaviour
 		
 		if(isDemo4_0)
 		{
-			PoorSignal = 0;
-			bAndroidHeadsetConnected4_0= true;
+			PoorSignal4_0 = 0;
+			bAndroidHeadsetConnected= true;
 			device = "4.0";
 			if (GUILayout.Button("4.0   0"))
 			{
@@ -331,57 +331,57 @@ public class ThinkGearManager : MonoBehaviour
 			}
 			if (GUILayout.Button("4.0   10"))
 			{
-				Attention = 10;
-				Meditation = 10;
+				Attention4_0 = 10;
+				Meditation4_0 = 10;
 			}
 			if (GUILayout.Button("20"))
 			{
-				Attention = 20;
-				Meditation = 20;
+				Attention4_0 = 20;
+				Meditation4_0 = 20;
 			}
 			if (GUILayout.Button("30"))
 			{
-				Attention = 30;
-				Meditation = 30;
+				Attention4_0 = 30;
+				Meditation4_0 = 30;
 			}
 			if (GUILayout.Button("40"))
 			{
-				Attention = 40;
-				Meditation = 40;
+				Attention4_0 = 40;
+				Meditation4_0 = 40;
 			}
 			if (GUILayout.Button("50"))
 			{
-				Attention = 50;
-				Meditation = 50;
+				Attention4_0 = 50;
+				Meditation4_0 = 50;
 			}
 			if (GUILayout.Button("60"))
 			{
-				Attention = 60;
-				Meditation = 60;
+				Attention4_0 = 60;
+				Meditation4_0 = 60;
 			}
 			if (GUILayout.Button("70"))
 			{
-				Attention = 70;
-				Meditation = 70;
+				Attention4_0 = 70;
+				Meditation4_0 = 70;
 			}
 			if (GUILayout.Button("80"))
 			{
-				Attention = 80;
-				Meditation = 80;
+				Attention4_0 = 80;
+				Meditation4_0 = 80;
 			}
 			if (GUILayout.Button("90"))
 			{
-				Attention = 90;
-				Meditation = 90;
+				Attention4_0 = 90;
+				Meditation4_0 = 90;
 			}
 			if (GUILayout.Button("100"))
 			{
-				Attention = 100;
-				Meditation = 100;
+				Attention4_0 = 100;
+				Meditation4_0 = 100;
 			}
 			
 			
-			Raw = demo_raw;
+			Raw4_0 = demo_raw;
 		}
 	}
 

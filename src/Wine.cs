@@ -49,6 +49,7 @@ public class Wine : MonoBehaviour {
 
     IEnumerator Run()
     {
+        medTime = 0;
         while (true)
         {
             if (ThinkGearManager.instance.GetMeditation()>70)

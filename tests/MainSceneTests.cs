@@ -128,10 +128,9 @@ public class MainSceneTests
         Assert.Equal(0.7f, Scene.Get<LineWave>("EEG1").amp, 3);
         Assert.True(Scene.Active("resultPanel"));
         Assert.False(Scene.Active("loadingPanel"));
-        // No spread in either reading: each part scores 40 and the same random 0-9.
+        // No spread in either reading: each part scores 40 and its own random 0-9.
         int score = Score();
         Assert.InRange(score, 80, 98);
-        Assert.Equal(0, score % 2);
         AssertBand(score);
         string[] written = File.ReadAllLines(data);
         Assert.Equal(lines + 1, written.Length);
@@ -160,7 +159,6 @@ public class MainSceneTests
         Scene.Play("main", "wait 0.1\n" + Connect4 + Held(att, med));
         int score = Score();
         Assert.InRange(score - floor, 0, 18);
-        Assert.Equal(0, (score - floor) % 2);
         AssertBand(score);
     }
 
@@ -264,5 +262,15 @@ public class MainSceneTests
         Assert.Equal(0, Scene.Get<ThinkGearManager>("ThinkGear").GetWave_quality());
         Assert.Equal(80, Scene.Get<ThinkGearManager>("ThinkGear").GetAttention());
         Assert.Equal(80, Scene.Get<ThinkGearManager>("ThinkGear").GetMeditation());
+    }
+
+    [Fact]
+    public void FourPointZeroDemoButtonsHold()
+    {
+        string output = Scene.Play("main", "set ThinkGear ThinkGearManager.isDemo4_0 true\nwait 1.5\ngui 4.0   10\nwait 2\nshow signal2\n");
+        Assert.Contains("signal2 active sprite=s4", output);
+        Assert.True(Scene.Get<ThinkGearManager>("ThinkGear").IsHeadsetConnected());
+        Assert.Equal(10, Scene.Get<ThinkGearManager>("ThinkGear").GetAttention());
+        Assert.Equal(10, Scene.Get<ThinkGearManager>("ThinkGear").GetMeditation());
     }
 }

@@ -32,6 +32,14 @@ public class OtherScenesTests
     }
 
     [Fact]
+    public void WineNextRoundCountsAfresh()
+    {
+        Scene.Play("wine", "wait 3.6\n" + Clean4 + "wait 1.5\nWine ClickStart\n" + Meditation(80) + "wait 11\nWine ClickBack\nwait 1\nWine ClickStart\nwait 1.5\n");
+        Assert.Equal(2, Scene.Get<Wine>("Wine").medTime);
+        Assert.Equal(0, Alpha("winTip"));
+    }
+
+    [Fact]
     public void WineCountRestartsOnALowSample()
     {
         Scene.Play("wine", "wait 3.6\n" + Clean4 + "wait 1.5\nWine ClickStart\n" + Meditation(80) + "wait 2.5\n" + Meditation(70) + "wait 1\n"
@@ -82,6 +90,16 @@ public class OtherScenesTests
     }
 
     [Fact]
+    public void EegReconnectRunsOneCurve()
+    {
+        Scene.Play("eeg", Connected + "ThinkGear Receive UpdatePoorSignalEvent4_0 50\nwait 0.5\nThinkGear AccessoryConnect false\nwait 0.1\n"
+            + "ThinkGear AccessoryConnect true\nwait 0.5\nThinkGear Receive UpdateRawdataEvent4_0 500\nwait 0.1\n");
+        EEGCurveManager eeg = Scene.Get<EEGCurveManager>("EEGCurveManager");
+        // One shift a frame: five frames take in at most five points of the new reading.
+        Assert.InRange(eeg.linepoints.Count(p => p.y > 384), 4, 5);
+    }
+
+    [Fact]
     public void BrainTintsBlueWhenMeditationLeads()
     {
         Scene.Play("eeg", "wait 0.1\nEEGCurveManager clickEEG\n" + Clean4 + "ThinkGear Receive UpdateAttentionEvent4_0 20\n" + Meditation(80) + "wait 9\n");
@@ -102,6 +120,7 @@ public class OtherScenesTests
         Scene.Play("lines", "wait 5.5\n" + Clean4 + "ThinkGear Receive UpdateAttentionEvent4_0 55\n" + Meditation(45) + "wait 1\n");
         Assert.Equal(new[] { "00:00:00", "00:00:05" }, Children("medLines", "timeObject"));
         Assert.Equal(7, Children("medLines", "Vector zMttLine").Length);
+        Assert.Equal(7, Children("attLines", "Vector zAttLine").Length);
         Assert.Equal("专注力:55", Scene.Get<UILabel>("attLabel").text);
         Assert.Equal("放松度:45", Scene.Get<UILabel>("MedLabel").text);
     }
@@ -114,6 +133,7 @@ public class OtherScenesTests
         Assert.Equal(60, marks.Length);
         Assert.Equal("00:05:05", marks.Last());
         Assert.Equal(300, Children("medLines", "Vector zMttLine").Length);
+        Assert.Equal(300, Children("attLines", "Vector zAttLine").Length);
         Assert.Equal("专注力:0", Scene.Get<UILabel>("attLabel").text);
     }
 
