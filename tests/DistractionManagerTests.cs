@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-// Job 24: the peaks and troughs of a series, and the count of drops of more than 35.
+// The peaks and troughs of a series, and the count of drops of more than 35.
 public class DistractionManagerTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text;
 using Xunit;
 
-// Jobs 1-12: the main scene of the start, played from its commands.
+// The main scene of the start, played from its commands.
 public class MainSceneTests
 {
     const string Connect4 = "ThinkGear AccessoryConnect true\nThinkGear Receive UpdateBatteryCapacityEvent4_0 15\nThinkGear Receive UpdatePoorSignalEvent4_0 0\n";

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 13-23: the scenes wine, eeg, lines, tutorial and capture of the start, played from their commands.
+// The scenes wine, eeg, lines, tutorial and capture of the start, played from their commands.
 public class OtherScenesTests
 {
     const string Clean4 = "ThinkGear AccessoryConnect true\nThinkGear Receive UpdatePoorSignalEvent4_0 0\n";
