@@ -337,9 +337,9 @@ public class EEGCurveManager : MonoBehaviour
 				uvOffset.y = -curValue;
 			}
 		}
-		if(jm_5_1.GetComponent<MeshRenderer>().GetComponent<Renderer>().enabled)
+		if(jm_5_1.GetComponent<Renderer>().enabled)
 		{
-			jm_5_1.GetComponent<MeshRenderer>().GetComponent<Renderer>().materials[materialIndex].SetTextureOffset(textureName, uvOffset);
+			jm_5_1.GetComponent<Renderer>().materials[materialIndex].SetTextureOffset(textureName, uvOffset);
 		}
 	}
 	

@@ -901,7 +901,7 @@ public class MainUI : MonoBehaviour {
 
 
         string text = null;
-        Stream dataStream = (System.IO.Stream)new System.IO.FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read);//建立  
+        Stream dataStream = new System.IO.FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read);//建立  
         StreamReader myread = new StreamReader(file, Encoding.UTF8);//读取  
         int i = 0;
         while (true)
