@@ -575,16 +575,14 @@ public class MainUI : MonoBehaviour {
     /// <summary>
     /// 控制小模型显示 控据 悠然 惊张
     /// </summary>
-    /// <param name="kongju"></param>
-    /// <param name="deyi"></param>
-    /// <param name="jingzhang"></param>
-    void LittleObj(bool kongju, bool deyi, bool jingzhang)
+    /// <param name="jz"></param>
+    /// <param name="yy"></param>
+    /// <param name="han"></param>
+    void LittleObj(bool jz, bool yy, bool han)
     {
-        // The parameter names do not match the objects they switch. The first argument drives
-        // jzObj and the third drives hanObj.
-        jzObj.SetActive(kongju);
-        yyObj.SetActive(deyi);
-        hanObj.SetActive(jingzhang);
+        jzObj.SetActive(jz);
+        yyObj.SetActive(yy);
+        hanObj.SetActive(han);
     }
 
     IEnumerator ShowDot()
