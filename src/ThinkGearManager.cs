@@ -562,7 +562,6 @@ public class ThinkGearManager : MonoBehaviour
 
 	#endregion
     private string BlueName4_0 = string.Empty;
-    private string deviceName = string.Empty;
     private string device = string.Empty;
     private bool isConnect = false;
     private BlueLink blueLink;
